@@ -17,7 +17,7 @@ namespace ZenriNex.PathEditorPro.Data
         private string _npcName;
         private int _unk2;
         private int _unk3;
-        private ObservableCollection<Coordinate> _coordinates;
+        private ObservableCollection<Coords> _coordinates;
         private ObservableCollection<Anchor> _anchors;
 
         #endregion
@@ -103,7 +103,7 @@ namespace ZenriNex.PathEditorPro.Data
             }
         }
 
-        public ObservableCollection<Coordinate> Coordinates
+        public ObservableCollection<Coords> Coordinates
         {
             get
             {
@@ -155,7 +155,7 @@ namespace ZenriNex.PathEditorPro.Data
             // Each list is prefixed by its count. A count of zero or less reads no entries.
             var numCoords = reader.ReadInt32();
             for (int i = 0; i < numCoords; i++) {
-                temp._coordinates.Add(Coordinate.Read(reader, version));
+                temp._coordinates.Add(Coords.Read(reader, version));
             }
 
 
@@ -180,7 +180,7 @@ namespace ZenriNex.PathEditorPro.Data
 
             writer.Write(temp._coordinates.Count);
             foreach (var coord in temp._coordinates) {
-                Coordinate.Write(writer, coord, version);
+                Coords.Write(writer, coord, version);
             }
 
             writer.Write(temp._anchors.Count);
@@ -201,7 +201,7 @@ namespace ZenriNex.PathEditorPro.Data
             _npcName = Helpers.GetNpcStringByPath(_id);
             _unk2 = unk2;
             _unk3 = unk3;
-            _coordinates = new ObservableCollection<Coordinate>();
+            _coordinates = new ObservableCollection<Coords>();
             _anchors = new ObservableCollection<Anchor>();
         }
 
@@ -272,7 +272,7 @@ namespace ZenriNex.PathEditorPro.Data
             path._npcName = _npcName;
             path._unk2 = _unk2;
             path._unk3 = _unk3;
-            path._coordinates = new ObservableCollection<Coordinate>(_coordinates);
+            path._coordinates = new ObservableCollection<Coords>(_coordinates);
             path._anchors = new ObservableCollection<Anchor>(_anchors);
         
             return path;
