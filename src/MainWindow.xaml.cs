@@ -210,7 +210,7 @@ namespace ZenriNex.PathEditorPro
 
         private void RemoveInstance()
         {
-            listViewItems.ItemsSource = null;
+            DataContext = listViewItems.ItemsSource = null;
 
             _instance = null;
         }
@@ -230,7 +230,7 @@ namespace ZenriNex.PathEditorPro
             {
                 RemoveInstance();
                 _instance = new ObservableCollection<Data.Path>();
-                listViewItems.ItemsSource = _instance;
+                DataContext = listViewItems.ItemsSource = _instance;
                 UIStateChanged(State.NewFile);
             }
         }
@@ -494,7 +494,7 @@ namespace ZenriNex.PathEditorPro
             // DoWork.
             _instance = e.Result as ObservableCollection<Data.Path>;
            
-            listViewItems.ItemsSource = _instance;
+            DataContext = listViewItems.ItemsSource = _instance;
 
             UIStateChanged(State.Loaded);
         }
@@ -617,12 +617,12 @@ namespace ZenriNex.PathEditorPro
 
         private IEnumerable<Data.Path> FindMatches(string searchText)
         {
-            // Lazy iteration reads the live list, so edits between searches change which matches
-            // come next.
-            foreach (var path in _instance)
+            // Lazy iteration reads the live list by index, so edits between searches change which
+            // matches come next.
+            for (var i = 0; i < _instance.Count; i++)
             {
-                if (path.ContainsText(searchText))
-                    yield return path;
+                if (_instance[i].ContainsText(searchText))
+                    yield return _instance[i];
             }
         }
 
