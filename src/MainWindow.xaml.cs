@@ -86,8 +86,9 @@ namespace ZenriNex.PathEditorPro
             // Find the file path
             // If find multiple files or not file, break the action
             var data = (string[])e.Data.GetData(DataFormats.FileDrop, false);
-            // Only a single existing file is accepted; a folder or several files reject the drop.
-            if (data.Length > 1 || !File.Exists(data[0]))
+            // Only a single existing file is accepted; a folder, several files or a running load or
+            // save reject the drop.
+            if (data.Length > 1 || !File.Exists(data[0]) || _loadingFile || _savingFile)
             {
                 e.Effects = DragDropEffects.None;
                 return;
@@ -121,14 +122,13 @@ namespace ZenriNex.PathEditorPro
         /// <param name="state">New state</param>
         private void UIStateChanged(State state)
         {
-            // Every state resets all six flags, because the command CanExecute handlers read them
-            // directly; the error states fall into Idle so a failed load or save leaves no file
-            // open.
+            // Each state sets the flags that the command CanExecute handlers read directly; a load
+            // error falls into Idle so a failed load leaves no file open, while a save error keeps
+            // the file open so it can be saved again.
             switch (state)
             {
                 case State.Idle:
                 case State.LoadError:
-                case State.SaveError:
                 case State.Closed:
                   
                     if (_fileLocation != String.Empty)
@@ -173,9 +173,9 @@ namespace ZenriNex.PathEditorPro
                     break;
                 case State.Saving:
                    
-                    // Saving keeps _loadedFile and _savedFile unchanged, so editing and Save
-                    // commands stay enabled while the save runs.
-                    _fileLocationChanged = _newFile = _loadingFile = false;
+                    // Saving keeps _loadedFile, _newFile and _savedFile unchanged for a save error to
+                    // return to; editing, Save, New and Open are disabled while _savingFile is set.
+                    _fileLocationChanged = _loadingFile = false;
                     _savingFile = true;
 
                     progressText.Text = Properties.Resources.ProgressSaving;
@@ -192,6 +192,15 @@ namespace ZenriNex.PathEditorPro
                     progressBar.Visibility = Visibility.Hidden;
 
                     Title = Properties.Resources.MainWindowTitle + " — " + Properties.Resources.MainWindowTitleOpenedFile.Replace("%filepath%", _fileLocation);
+                    break;
+                case State.SaveError:
+
+                    _savingFile = false;
+
+                    progressBar.Value = 0;
+                    progressBar.Visibility = Visibility.Hidden;
+
+                    Title = Properties.Resources.MainWindowTitle + " — " + (_newFile ? Properties.Resources.MainWindowTitleNewFile : Properties.Resources.MainWindowTitleOpenedFile.Replace("%filepath%", _fileLocation));
                     break;
                 default:
                     break;
@@ -378,7 +387,12 @@ namespace ZenriNex.PathEditorPro
 
         private void CommandCanExecute_Loaded(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = _loadedFile;
+            e.CanExecute = _loadedFile && !_savingFile;
+        }
+
+        private void CommandCanExecute_Idle(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = !_loadingFile && !_savingFile;
         }
 
         private void CommandCanExecute_Background(object sender, CanExecuteRoutedEventArgs e)
@@ -388,7 +402,7 @@ namespace ZenriNex.PathEditorPro
 
         private void CommandCanExecute_ItemSelected(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = listViewItems != null && listViewItems.SelectedItem != null;
+            e.CanExecute = !_savingFile && listViewItems != null && listViewItems.SelectedItem != null;
         }
 
         #endregion
@@ -422,7 +436,7 @@ namespace ZenriNex.PathEditorPro
                 return;
             }
 
-            using (var reader = new BinaryReader(new FileStream(location, FileMode.Open, FileAccess.ReadWrite)))
+            using (var reader = new BinaryReader(new FileStream(location, FileMode.Open, FileAccess.Read)))
             {
                 // Ensure that it is the compatible version
                 var version = reader.ReadInt32();
@@ -511,14 +525,15 @@ namespace ZenriNex.PathEditorPro
         {
             var location = (String)e.Argument;
 
-            // FileMode.Create truncates an existing file before any entry is written.
-            using (var writer = new BinaryWriter(new FileStream(location, FileMode.Create, FileAccess.ReadWrite)))
+            // The entries are written to memory first, so the file is replaced only by a complete
+            // save.
+            using (var writer = new BinaryWriter(new MemoryStream()))
             {
                 const int version = 1;
                 writer.Write(version);
 
                 // The list is read directly from the worker thread while it remains bound to the
-                // UI, so edits during a save change what gets written.
+                // UI; the commands that edit or replace it are disabled while _savingFile is set.
                 var size = _instance.Count;
                 writer.Write(size);
 
@@ -526,13 +541,12 @@ namespace ZenriNex.PathEditorPro
 
                 for (int i = 0; i < size; i++)
                 {
-                    // On cancel the loop breaks instead of returning, so the file keeps the full
-                    // count in its header but fewer entries, and the completion handler reports a
-                    // save error.
+                    // On cancel the loop returns before the file is written, so it stays as it was,
+                    // and the completion handler reports a save error.
                     if (worker.CancellationPending)
                     {
                         e.Cancel = true;
-                        break;
+                        return;
                     }
 
                     Data.Path.Write(writer, _instance[i], version);
@@ -540,6 +554,8 @@ namespace ZenriNex.PathEditorPro
                     if (i % 10 == 0)
                         worker.ReportProgress((int)Math.Round((((double)i / size) * 100)));
                 }
+
+                File.WriteAllBytes(location, ((MemoryStream)writer.BaseStream).ToArray());
             }
 
             if (_fileLocation != location)
@@ -553,6 +569,9 @@ namespace ZenriNex.PathEditorPro
         {
             if (e.Cancelled || e.Error != null)
             {
+                if (e.Error != null)
+                    MessageBox.Show(e.Error.Message, Properties.Resources.SaveErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+
                 UIStateChanged(State.SaveError);
                 return;
             }
