@@ -83,13 +83,13 @@ namespace ZenriNex.PathEditorPro.Data
         /// The version is only passed through to Coords; the anchor's own fields are written the
         /// same way for every version.
         /// </summary>
-        public static void Write(System.IO.BinaryWriter writer, Anchor temp, int version)
+        public static void Write(System.IO.BinaryWriter writer, Anchor anchor, int version)
         {
-            Coords.Write(writer, temp._anchorHead, version);
-            Coords.Write(writer, temp._anchorTail, version);
-            writer.Write(temp._headPoint);
-            writer.Write(temp._tailPoint);
-            writer.Write(temp._seqLength);
+            Coords.Write(writer, anchor._anchorHead, version);
+            Coords.Write(writer, anchor._anchorTail, version);
+            writer.Write(anchor._headPoint);
+            writer.Write(anchor._tailPoint);
+            writer.Write(anchor._seqLength);
         }
 
         public Anchor(Coords anchorHead, Coords anchorTail, int headPoint, int tailPoint, float seqLength )

@@ -117,20 +117,20 @@ namespace ZenriNex.PathEditorPro.Data
         /// </summary>
         public static Coords Read(BinaryReader reader, int version)
         {
-            var temp = new Coords();
+            var coords = new Coords();
 
-            temp._x = reader.ReadSingle();
-            temp._y = reader.ReadSingle();
-            temp._z = reader.ReadSingle();
+            coords._x = reader.ReadSingle();
+            coords._y = reader.ReadSingle();
+            coords._z = reader.ReadSingle();
 
-            return temp;
+            return coords;
         }
 
-        public static void Write(BinaryWriter writer, Coords temp, int version)
+        public static void Write(BinaryWriter writer, Coords coords, int version)
         {
-            writer.Write(temp._x);
-            writer.Write(temp._y);
-            writer.Write(temp._z);
+            writer.Write(coords._x);
+            writer.Write(coords._y);
+            writer.Write(coords._z);
         }
 
         #endregion

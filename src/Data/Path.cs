@@ -139,52 +139,52 @@ namespace ZenriNex.PathEditorPro.Data
         /// </summary>
         public static Path Read(BinaryReader reader, int version)
         {
-            var temp = new Path();
+            var path = new Path();
 
-            temp._unk1 = reader.ReadInt32();
-            temp._id = reader.ReadInt32();
-            temp._npcName = Helpers.GetNpcStringByPath(temp._id);
+            path._unk1 = reader.ReadInt32();
+            path._id = reader.ReadInt32();
+            path._npcName = Helpers.GetNpcStringByPath(path._id);
 
             // Unk2 and Unk3 are stored only when Unk1 exceeds 1. Otherwise they keep the
             // constructor defaults of -1.
-            if (temp._unk1 > 1) {
-                temp._unk2 = reader.ReadInt32();
-                temp._unk3 = reader.ReadInt32();
+            if (path._unk1 > 1) {
+                path._unk2 = reader.ReadInt32();
+                path._unk3 = reader.ReadInt32();
             }
 
             // Each list is prefixed by its count. A count of zero or less reads no entries.
             var numCoords = reader.ReadInt32();
             for (int i = 0; i < numCoords; i++) {
-                temp._coordinates.Add(Coords.Read(reader, version));
+                path._coordinates.Add(Coords.Read(reader, version));
             }
 
 
             var numAnchors = reader.ReadInt32();
             for (int i = 0; i < numAnchors; i++) {
-                temp._anchors.Add(Anchor.Read(reader, version));
+                path._anchors.Add(Anchor.Read(reader, version));
             }
 
-            return temp;
+            return path;
         }
 
-        public static void Write(BinaryWriter writer, Path temp, int version)
+        public static void Write(BinaryWriter writer, Path path, int version)
         {
-            writer.Write(temp._unk1);
-            writer.Write(temp._id);
+            writer.Write(path._unk1);
+            writer.Write(path._id);
 
             // Must use the same condition as Read, or the written file cannot be read back.
-            if (temp._unk1 > 1) {
-                writer.Write(temp._unk2);
-                writer.Write(temp._unk3);
+            if (path._unk1 > 1) {
+                writer.Write(path._unk2);
+                writer.Write(path._unk3);
             }
 
-            writer.Write(temp._coordinates.Count);
-            foreach (var coord in temp._coordinates) {
+            writer.Write(path._coordinates.Count);
+            foreach (var coord in path._coordinates) {
                 Coords.Write(writer, coord, version);
             }
 
-            writer.Write(temp._anchors.Count);
-            foreach (var anchor in temp._anchors) {
+            writer.Write(path._anchors.Count);
+            foreach (var anchor in path._anchors) {
                 Anchor.Write(writer, anchor, version);
             }
 
