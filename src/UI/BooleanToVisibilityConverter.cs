@@ -14,7 +14,7 @@ namespace ZenriNex.PathEditorPro.UI
             // Non-boolean values pass through unchanged, and false maps to Collapsed rather than
             // Hidden.
             if (value is bool)
-                return ((bool)value == true) ? Visibility.Visible : Visibility.Collapsed;
+                return (bool)value ? Visibility.Visible : Visibility.Collapsed;
             else
                 return value;
         }
@@ -23,7 +23,7 @@ namespace ZenriNex.PathEditorPro.UI
         {
             // Only Visible converts back to true; Hidden and Collapsed both give false.
             if (value is Visibility)
-                return ((Visibility)value == Visibility.Visible) ? true : false;
+                return (Visibility)value == Visibility.Visible;
             else
                 return value;
         }
