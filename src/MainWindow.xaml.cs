@@ -586,7 +586,7 @@ namespace ZenriNex.PathEditorPro
         #endregion
 
         #region Search (Edit)
-        private void searchTextBox_KeyDown(object sender, KeyEventArgs e)
+        private void textBoxSearch_KeyDown(object sender, KeyEventArgs e)
         {
 
             // Return only searches when a DataContext is set.
